@@ -1,0 +1,28 @@
+namespace DRARITEC.Cubes.UI
+{
+    /// <summary>
+    /// Dispose always re-enables camera moving, whatever value this step set.
+    /// </summary>
+    public class EnableCameraMoveStep : TutorialStepBase
+    {
+        private bool _enable;
+
+        public override void Setup(string stepId, TutorialStepTemplate data)
+        {
+            base.Setup(stepId, data);
+            _enable = data.EnableCameraMove;
+        }
+
+        public override void Dispose()
+        {
+            CameraGroup.EnableCameraMoving(true);
+        }
+
+        public override void Start()
+        {
+            base.Start();
+            CameraGroup.EnableCameraMoving(_enable);
+            Complete();
+        }
+    }
+}

@@ -1,0 +1,89 @@
+namespace DRARITEC.Cubes.UI
+{
+    using System;
+    using UnityDI;
+
+    public static class TutorialStepsFactory
+    {
+        /// <summary>
+        /// Maps each configured step type to a step resolved from the DI container, so the
+        /// [Dependency] properties are filled before Setup runs.
+        /// </summary>
+        public static ITutorialStep GetTutorialStep(TutorialStepType type, Container container)
+        {
+            // Every step type in the configuration needs a case here; an unlisted value throws and
+            // stops InitSteps from building the queue.
+            switch (type)
+            {
+                case TutorialStepType.Wait:
+                   return container.Resolve<WaitStep>();
+                    
+                case TutorialStepType.Pull:
+                   return container.Resolve<PullStep>();
+                    
+                case TutorialStepType.BlockPanel:
+                   return container.Resolve<BlockPanelStep>();
+                    
+                case TutorialStepType.ShowBuble:
+                   return container.Resolve<ShowBubleStep>();
+                    
+                case TutorialStepType.ShowRecipeWindow:
+                   return container.Resolve<ShowRecipeWindowStep>();
+                    
+                case TutorialStepType.WaitForClick:
+                   return container.Resolve<WaitForClickStep>();
+                    
+                case TutorialStepType.TutorialMarkerControl:
+                   return container.Resolve<TutorialMarkerControlStep>();
+                    
+                case TutorialStepType.UnlockElements:
+                   return container.Resolve<UnlockElementsStep>();
+                    
+                case TutorialStepType.MarkerSwipe:
+                   return container.Resolve<MarkerSwipeStep>();
+
+                case TutorialStepType.ScrollToPanel:
+                   return container.Resolve<ScrollToPanelStep>();
+
+                case TutorialStepType.WaitForCellsFilled:
+                   return container.Resolve<WaitForCellsFilledStep>();
+                
+                case TutorialStepType.CameraMove:
+                   return container.Resolve<CameraMoveStep>();
+                    
+                case TutorialStepType.AllowTutorialExtention:
+                   return container.Resolve<AllowTutorialExtentionStep>();
+                
+                case TutorialStepType.EnableCameraMove:
+                   return container.Resolve<EnableCameraMoveStep>();
+                
+                case TutorialStepType.WaitForDrag:
+                    return container.Resolve<WaitForDragStep>();
+                
+                case TutorialStepType.DeleteObject:
+                    return container.Resolve<DeleteObjectTutorialStep>();
+
+                case TutorialStepType.SetTerrain:
+                    return container.Resolve<SetTerrainStep>();
+
+                case TutorialStepType.ScaleCamera:
+                    return container.Resolve<StepTutorialCameraScale>();
+                
+                case TutorialStepType.RotateCamera:
+                    return container.Resolve<StepTutorialCameraRotate>();
+
+                case TutorialStepType.ClickJoystick:
+                    return container.Resolve<StepTutorialClickJoystick>();
+
+                case TutorialStepType.ShowSubscriptionOffer:
+                    return container.Resolve<StepTutorialShowSubscription>();
+                
+                case TutorialStepType.DropDragObjectInMarker:
+                    return container.Resolve<StepTutorialDropDragObjectInMarker>();
+                
+                default:
+                    throw new ArgumentOutOfRangeException();
+            }
+        }
+    }
+}
