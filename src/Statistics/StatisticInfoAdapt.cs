@@ -5,7 +5,6 @@ using System;
 using DRARITEC.Cubes.Purchases;
 using DRARITEC.UI.Panel;
 using DRARITEC.Cubes.Cells;
-using UnityEngine.PlayerLoop;
 
 namespace Statistics
 {

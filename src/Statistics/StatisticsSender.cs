@@ -2,7 +2,6 @@ using DRARITEC.Cubes.Config;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 namespace Statistics
 {

@@ -1,10 +1,8 @@
 using Cubes.prototype;
 using DRARITEC.Cubes.Marker;
-using DRARITEC.Cubes.Marker.MarkerState;
 using DRARITEC.Generic.Extensions;
 using DRARITEC.MoveObject;
 using UnityDI;
-using Cubes.prototype.Generic.PoolController;
 using DRARITEC.Generic;
 using DRARITEC.Cubes.InputControl;
 using UnityEngine;

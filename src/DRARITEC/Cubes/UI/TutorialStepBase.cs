@@ -3,14 +3,10 @@ namespace DRARITEC.Cubes.UI
     using System;
     using Cells;
     using Config;
-    using ColorChanger;
-    using Experimental.UIElements;
-    using FluffyUnderware.Curvy.Generator.Modules;
     using Game;
     using MoveObject;
     using Save;
     using UI.Dreams;
-    using UIElements;
     using UnityDI;
     using UnityDI.SceneObjectBinding;
     using UniRx;

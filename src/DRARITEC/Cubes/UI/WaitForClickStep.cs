@@ -1,12 +1,10 @@
 using System;
 using Assets.Scripts.UI;
 using UniRx;
-using UniRx.Triggers;
 
 namespace DRARITEC.Cubes.UI
 {
     using System.Linq;
-    using Tutorial;
     using UnityEngine;
     
     /// <summary>

@@ -1,7 +1,6 @@
 namespace DRARITEC.Cubes.UI
 {
     using System;
-    using Common;
     using UniRx;
     using UnityDI;
     using UnityEngine;

@@ -1,0 +1,90 @@
+using System;
+using UnityEngine;
+
+namespace DRARITEC.Cubes.Game
+{
+    /// <summary>
+    /// Holds the camera: its height and turn change by gestures only while enabled, and it flies
+    /// to a point over frames.
+    /// </summary>
+    public class CameraGroup : MonoBehaviour
+    {
+        public Camera Camera;
+        public float MoveSpeed = 5;
+
+        private bool _scaling = true, _moving = true, _rotating = true;
+        private Vector3? _target;
+        private Action _onMoved;
+
+        public float CameraPositionY => Camera.transform.position.y;
+
+        public float CameraRotationY { get; private set; }
+
+        public bool IsScalingEnabled => _scaling;
+        public bool IsMovingEnabled => _moving;
+        public bool IsRotatingEnabled => _rotating;
+
+        /// <summary>
+        /// True while the camera flies to a point.
+        /// </summary>
+        public bool IsFlying => _target.HasValue;
+
+        public void EnableCameraScaling(bool enable) => _scaling = enable;
+        public void EnableCameraMoving(bool enable) => _moving = enable;
+        public void EnableCameraRotating(bool enable) => _rotating = enable;
+
+        public void EnableCameraRotatingScaling(bool enable)
+        {
+            _rotating = enable;
+            _scaling = enable;
+        }
+
+        /// <summary>
+        /// Raises or lowers the camera; false when scaling is off.
+        /// </summary>
+        public bool Scale(float delta)
+        {
+            if (!_scaling)
+                return false;
+            Camera.transform.position += new Vector3(0, delta, 0);
+            return true;
+        }
+
+        public bool Rotate(float degrees)
+        {
+            if (!_rotating)
+                return false;
+            CameraRotationY += degrees;
+            return true;
+        }
+
+        /// <summary>
+        /// Flies over the point at the same height and calls back on arrival.
+        /// </summary>
+        public void CameraMoveToPoint(Vector3 point, Action onComplete)
+        {
+            _target = new Vector3(point.x, CameraPositionY, point.z);
+            _onMoved = onComplete;
+        }
+
+        private void Update()
+        {
+            if (!_target.HasValue)
+                return;
+            var position = Camera.transform.position;
+            var way = _target.Value - position;
+            var distance = (float)Math.Sqrt(way.x * way.x + way.z * way.z);
+            var step = MoveSpeed * Time.deltaTime;
+            if (distance > step)
+            {
+                Camera.transform.position = position + way * (step / distance);
+                return;
+            }
+            Camera.transform.position = _target.Value;
+            _target = null;
+            var onMoved = _onMoved;
+            _onMoved = null;
+            onMoved?.Invoke();
+        }
+    }
+}

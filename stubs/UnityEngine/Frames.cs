@@ -1,0 +1,121 @@
+// Stand-in for the engine's player loop: Awake, Start, Update, OnDisable and OnDestroy found by
+// name, and frames that the player and the tests run.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+
+namespace UnityEngine
+{
+    public static class Frames
+    {
+        internal static readonly List<Object> Live = new List<Object>();
+        private static readonly List<MonoBehaviour> _toAwake = new List<MonoBehaviour>();
+        private static readonly List<MonoBehaviour> _toStart = new List<MonoBehaviour>();
+        private static readonly Dictionary<(Type, string), MethodInfo> _messages = new Dictionary<(Type, string), MethodInfo>();
+
+        public static bool Started { get; private set; }
+
+        /// <summary>
+        /// Raised after the updates of each frame; UniRx counts its timers here.
+        /// </summary>
+        public static event Action Updated;
+
+        /// <summary>
+        /// Destroys the scene and starts time again, for a new scene.
+        /// </summary>
+        public static void Reset()
+        {
+            foreach (var gameObject in Live.OfType<GameObject>().Where(g => g.transform.parent == null).ToArray())
+                Object.Destroy(gameObject);
+            Live.Clear();
+            _toAwake.Clear();
+            _toStart.Clear();
+            Updated = null;
+            Started = false;
+            Time.time = 0;
+        }
+
+        public static void Run(float deltaTime = 0.1f)
+        {
+            Time.deltaTime = deltaTime;
+            Time.time += deltaTime;
+            if (!Started)
+            {
+                Started = true;
+                foreach (var behaviour in _toAwake.ToArray())
+                    Awaken(behaviour);
+                _toAwake.Clear();
+            }
+            var starting = _toStart.ToArray();
+            _toStart.Clear();
+            foreach (var behaviour in starting.Where(b => b))
+                Send(behaviour, "Start");
+            foreach (var behaviour in Live.OfType<MonoBehaviour>().ToArray())
+                if (behaviour && behaviour.gameObject.activeInHierarchy && !_toStart.Contains(behaviour))
+                    Send(behaviour, "Update");
+            Updated?.Invoke();
+        }
+
+        internal static void Add(Component component, bool awake)
+        {
+            Live.Add(component);
+            if (component is MonoBehaviour behaviour && awake)
+            {
+                if (Started)
+                    Awaken(behaviour);
+                else
+                    _toAwake.Add(behaviour);
+            }
+        }
+
+        internal static void Awaken(MonoBehaviour behaviour)
+        {
+            if (!Started)
+            {
+                _toAwake.Add(behaviour);
+                return;
+            }
+            _toStart.Add(behaviour);
+            Send(behaviour, "Awake");
+        }
+
+        internal static void Disable(GameObject gameObject)
+        {
+            foreach (var behaviour in gameObject.components.OfType<MonoBehaviour>())
+                Send(behaviour, "OnDisable");
+            foreach (var child in gameObject.transform.children.Where(c => c.gameObject.activeSelf))
+                Disable(child.gameObject);
+        }
+
+        /// <summary>
+        /// Calls the most derived method of that name, of any visibility; an exception is logged
+        /// and the frame goes on, as in the engine.
+        /// </summary>
+        internal static void Send(MonoBehaviour behaviour, string message)
+        {
+            var key = (behaviour.GetType(), message);
+            if (!_messages.TryGetValue(key, out var method))
+            {
+                for (var type = key.Item1; method == null && type != typeof(MonoBehaviour); type = type.BaseType)
+                    method = type.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                _messages[key] = method;
+            }
+            try
+            {
+                method?.Invoke(behaviour, null);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
+            }
+        }
+    }
+
+    public static class Time
+    {
+        public static float deltaTime { get; internal set; }
+        public static float time { get; internal set; }
+    }
+}
