@@ -87,7 +87,7 @@ namespace Player
             var receiptWindow = WindowPrefab("ReceiptWindow", typeof(Button), typeof(RecipeWindow), typeof(LocatorUiWindow));
             var unknownIcon = GameObject.Prefab("UnknownIcon", typeof(RectTransform));
             unknownIcon.transform.SetParent(receiptWindow.transform);
-            unknownIcon.transform.localPosition = new Vector3(0, 200);
+            unknownIcon.transform.localPosition = new Vector3(0, 500);
             Locator(receiptWindow.gameObject, "_unknowObjectIcon", unknownIcon.transform);
             UI.WindowPrefabs.Add(receiptWindow);
             UI.WindowPrefabs.Add(WindowPrefab(nameof(BubleWindow), typeof(Button), typeof(BubleWindow)));

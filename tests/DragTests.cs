@@ -32,13 +32,14 @@ namespace Tests
             Assert.Contains("CUB_WATER pulsing", Screen());
             var (x, z) = HintColumn();
             Assert.True(Hint.IsSwipe && Hint.StartPoint == Game.Panel.Icons.First(i => i.Data.PrefabName == "CUB_WATER").transform.position);
-            Assert.True(Game.Cells[new IntVector3(x, 0, z)].CellObject is TerrainEntity && Game.Cells.IsEmptyAbove(new IntVector3(x, 0, z)));
+            var top = Game.Cells.GetNotTerrainCellAbove(Game.Cells[new IntVector3(x, 0, z)]);
+            Assert.True(top.Index.Y > 0 && Game.Cells.IsEmptyAbove(top.Index + IntVector3.Down));
             var elsewhere = x == 1 && z == 1 ? "2 2" : "1 1";
             Do("drag CUB_ICE " + elsewhere, "tap Marker", "drag CUB_WATER " + elsewhere);
             Assert.DoesNotContain("Complete step 1", Log);
             Assert.Equal(Game.Camera.WorldToScreenPoint(Game.DragController.InstantiatedMarker.transform.position), Hint.StartPoint);
             Do($"move {x} {z}");
-            Assert.Equal("CUB_WATER", At(x, 1, z));
+            Assert.Equal("CUB_WATER", top.CellObject?.Data.PrefabName);
             Assert.Contains("Complete step 1:Pull", Log);
         }
 
