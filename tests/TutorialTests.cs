@@ -1,3 +1,4 @@
+using System.Linq;
 using DRARITEC.Cubes.UI;
 using DRARITEC.Save;
 using DRARITEC.UI.Panel;
@@ -40,6 +41,21 @@ namespace Tests
             game = Restart();
             Assert.DoesNotContain("Start step", Log);
             Assert.False(game.Panel.IsCategoryPanelLocked || game.Joystick.IsBlocked || !game.Dreams.IsEnabled);
+        }
+
+        [Fact]
+        public void TheShippedTutorialPlaysToTheEndAndIsSkippedNextTime()
+        {
+            Restart();
+            Assert.Equal(22, Game.Container.Resolve<TutorialStepsContainer>().Steps.Select(s => s.Type).Distinct().Count());
+            Do("wait 1", "drag TER001_GRASS 2 2", "move 0 0", "tap 0 1 0", "move 1 0", "tap 1 1 0", "move 2 0", "tap 2 1 0", "tap Ufo",
+                "drag CUB_WATER 1 1", "move 0 2", "tap ReceiptWindow", "drag CUB_WATER 0 4", "drag CUB_WATER 3 1", "wait 1", "hold 4 2 4", "tap RecycleBin",
+                "drag CUB_WATER 1 3", "tap Marker", "drag CUB_WATER 2 3", "tap Marker", "pinch 2", "stick 0.5 0", "tap Joystick", "tap SubscriptionWindow");
+            Assert.Equal(22, Log.Split("Complete step").Length - 1);
+            Assert.Contains("[AppMetrica] Tutorial {\"complete\":\"1\"}", Log);
+            Clear();
+            Restart();
+            Assert.DoesNotContain("Start step", Log);
         }
 
         [Fact]
