@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -15,7 +14,7 @@ namespace UnityEngine
         private static readonly List<MonoBehaviour> _toStart = new List<MonoBehaviour>();
         private static readonly Dictionary<(Type, string), MethodInfo> _messages = new Dictionary<(Type, string), MethodInfo>();
 
-        public static bool Started { get; private set; }
+        private static bool _started;
 
         /// <summary>
         /// Raised after the updates of each frame; UniRx counts its timers here.
@@ -23,7 +22,7 @@ namespace UnityEngine
         public static event Action Updated;
 
         /// <summary>
-        /// Destroys the scene and starts time again, for a new scene.
+        /// Destroys the scene, for a new one.
         /// </summary>
         public static void Reset()
         {
@@ -33,17 +32,15 @@ namespace UnityEngine
             _toAwake.Clear();
             _toStart.Clear();
             Updated = null;
-            Started = false;
-            Time.time = 0;
+            _started = false;
         }
 
         public static void Run(float deltaTime = 0.1f)
         {
             Time.deltaTime = deltaTime;
-            Time.time += deltaTime;
-            if (!Started)
+            if (!_started)
             {
-                Started = true;
+                _started = true;
                 foreach (var behaviour in _toAwake.ToArray())
                     Awaken(behaviour);
                 _toAwake.Clear();
@@ -63,7 +60,7 @@ namespace UnityEngine
             Live.Add(component);
             if (component is MonoBehaviour behaviour && awake)
             {
-                if (Started)
+                if (_started)
                     Awaken(behaviour);
                 else
                     _toAwake.Add(behaviour);
@@ -72,7 +69,7 @@ namespace UnityEngine
 
         internal static void Awaken(MonoBehaviour behaviour)
         {
-            if (!Started)
+            if (!_started)
             {
                 _toAwake.Add(behaviour);
                 return;
@@ -116,6 +113,5 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float time { get; internal set; }
     }
 }

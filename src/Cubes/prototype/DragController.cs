@@ -74,13 +74,10 @@ namespace Cubes.prototype
         public bool StartDrag(BaseDragObject dragObject)
         {
             var column = dragObject.Cells[0].Index;
-            GameController.RemoveDragObject(dragObject);
             if (!CanDrag(column))
-            {
-                GameController.PlaceDragObject(dragObject, CellsContainer[column]);
                 return false;
-            }
             _homeCell = CellsContainer[column];
+            GameController.RemoveDragObject(dragObject);
             BeginDrag(dragObject, column);
             return true;
         }

@@ -22,7 +22,7 @@ namespace DRARITEC.Save
 
         public void Init()
         {
-            var loaded = Data;
+            _ = Data;
             OnInit?.Invoke();
         }
 
