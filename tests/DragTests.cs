@@ -157,6 +157,20 @@ namespace Tests
         }
 
         [Fact]
+        public void TheUfoDropsNothingAndPutsAHeldObjectBack()
+        {
+            Play(Unlock, LongWait);
+            Do("drag CUB_WATER 1 1", "tap Ufo", "hold 0 1 4", "move 2 2");
+            Assert.Null(At(1, 1, 1));
+            Assert.Null(At(0, 1, 4));
+            Do("tap Ufo");
+            Assert.Equal("CUB_EARTH", At(0, 1, 4));
+            Assert.Null(At(2, 1, 2));
+            Assert.Contains("marker: none", Screen());
+            Assert.DoesNotContain("Placed", Log);
+        }
+
+        [Fact]
         public void EachPlacementSendsItsEvent()
         {
             Play(Unlock, LongWait);
