@@ -198,7 +198,8 @@ namespace Player
         private string Run(string command, string[] args)
         {
             float Number(int i) => float.Parse(args[i], CultureInfo.InvariantCulture);
-            IntVector3 Column() => new IntVector3((int)Number(0), 0, (int)Number(1));
+            IntVector3 Column(int first) => new IntVector3((int)Number(first), 0, (int)Number(first + 1));
+            IntVector3 Index() => new IntVector3((int)Number(0), (int)Number(1), (int)Number(2));
             switch (command + "/" + args.Length)
             {
                 case "wait/1":
@@ -209,14 +210,14 @@ namespace Player
                     var icon = Panel.Icons.FirstOrDefault(i => i.Data.PrefabName == args[0]);
                     if (icon == null)
                         return "No icon " + args[0];
-                    return DragController.StartDrag(icon, new IntVector3((int)Number(1), 0, (int)Number(2))) ? null : "The drag is refused";
+                    return DragController.StartDrag(icon, Column(1)) ? null : "The drag is refused";
                 case "hold/3":
-                    var held = Cells[new IntVector3((int)Number(0), (int)Number(1), (int)Number(2))]?.CellObject;
+                    var held = Cells[Index()]?.CellObject;
                     if (held == null)
                         return "Nothing stands there";
                     return DragController.StartDrag(held) ? null : "The drag is refused";
                 case "move/2":
-                    return DragController.MoveMarker(Column()) ? null : "No marker, or no such column";
+                    return DragController.MoveMarker(Column(0)) ? null : "No marker, or no such column";
                 case "tap/1":
                     var button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == args[0]);
                     if (button == null)
@@ -224,7 +225,7 @@ namespace Player
                     button.onClick.Invoke();
                     return null;
                 case "tap/3":
-                    return Input.TapCell(new IntVector3((int)Number(0), (int)Number(1), (int)Number(2))) ? null : "No such cell";
+                    return Input.TapCell(Index()) ? null : "No such cell";
                 case "tab/1":
                     if (!Enum.TryParse(args[0], out ElementTypes type) || !Enum.IsDefined(type))
                         return "No category " + args[0];

@@ -59,12 +59,7 @@ namespace UnityEngine
         {
             Live.Add(component);
             if (component is MonoBehaviour behaviour && awake)
-            {
-                if (_started)
-                    Awaken(behaviour);
-                else
-                    _toAwake.Add(behaviour);
-            }
+                Awaken(behaviour);
         }
 
         internal static void Awaken(MonoBehaviour behaviour)

@@ -84,7 +84,15 @@ namespace Cubes.prototype
 
         private bool CanDrag(IntVector3 column)
         {
-            return !IsDraggingBlocked && !InstantiatedMarker && CellsContainer.GetNotTerrainCellAbove(CellsContainer[column.SetY(0)]) != null;
+            return !IsDraggingBlocked && !InstantiatedMarker && ColumnTop(column) != null;
+        }
+
+        /// <summary>
+        /// The first cell of the column that holds no terrain.
+        /// </summary>
+        private Cell ColumnTop(IntVector3 column)
+        {
+            return CellsContainer.GetNotTerrainCellAbove(CellsContainer[column.SetY(0)]);
         }
 
         private void BeginDrag(BaseDragObject dragObject, IntVector3 column)
@@ -101,7 +109,7 @@ namespace Cubes.prototype
         /// </summary>
         public bool MoveMarker(IntVector3 column)
         {
-            var cell = CellsContainer.GetNotTerrainCellAbove(CellsContainer[column.SetY(0)]);
+            var cell = ColumnTop(column);
             if (!InstantiatedMarker || cell == null)
                 return false;
             var position = CellsContainer.GetCellPosition(cell.Index);

@@ -12,7 +12,6 @@ namespace DRARITEC.Cubes.Game
         public Camera Camera;
         public float MoveSpeed = 5;
 
-        private bool _scaling = true, _moving = true, _rotating = true;
         private Vector3? _target;
         private Action _onMoved;
 
@@ -20,23 +19,23 @@ namespace DRARITEC.Cubes.Game
 
         public float CameraRotationY { get; private set; }
 
-        public bool IsScalingEnabled => _scaling;
-        public bool IsMovingEnabled => _moving;
-        public bool IsRotatingEnabled => _rotating;
+        public bool IsScalingEnabled { get; private set; } = true;
+        public bool IsMovingEnabled { get; private set; } = true;
+        public bool IsRotatingEnabled { get; private set; } = true;
 
         /// <summary>
         /// True while the camera flies to a point.
         /// </summary>
         public bool IsFlying => _target.HasValue;
 
-        public void EnableCameraScaling(bool enable) => _scaling = enable;
-        public void EnableCameraMoving(bool enable) => _moving = enable;
-        public void EnableCameraRotating(bool enable) => _rotating = enable;
+        public void EnableCameraScaling(bool enable) => IsScalingEnabled = enable;
+        public void EnableCameraMoving(bool enable) => IsMovingEnabled = enable;
+        public void EnableCameraRotating(bool enable) => IsRotatingEnabled = enable;
 
         public void EnableCameraRotatingScaling(bool enable)
         {
-            _rotating = enable;
-            _scaling = enable;
+            IsRotatingEnabled = enable;
+            IsScalingEnabled = enable;
         }
 
         /// <summary>
@@ -44,7 +43,7 @@ namespace DRARITEC.Cubes.Game
         /// </summary>
         public bool Scale(float delta)
         {
-            if (!_scaling)
+            if (!IsScalingEnabled)
                 return false;
             Camera.transform.position += new Vector3(0, delta, 0);
             return true;
@@ -52,7 +51,7 @@ namespace DRARITEC.Cubes.Game
 
         public bool Rotate(float degrees)
         {
-            if (!_rotating)
+            if (!IsRotatingEnabled)
                 return false;
             CameraRotationY += degrees;
             return true;
