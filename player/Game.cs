@@ -207,9 +207,9 @@ namespace Player
                         Frames.Run();
                     return null;
                 case "drag/3":
-                    var icon = Panel.Icons.FirstOrDefault(i => i.Data.PrefabName == args[0]);
+                    var icon = Panel.Icons.FirstOrDefault(i => i.Data.PrefabName == args[0] && i.CategoryData.Type == Panel.CurrentCategory.Value);
                     if (icon == null)
-                        return "No icon " + args[0];
+                        return "No icon " + args[0] + " in the category shown";
                     return DragController.StartDrag(icon, Column(1)) ? null : "The drag is refused";
                 case "hold/3":
                     var held = Cells[Index()]?.CellObject;
@@ -232,7 +232,9 @@ namespace Player
                     return Panel.SelectCategory(type) ? null : "The category is locked";
                 case "pinch/1":
                 case "twist/1":
-                    if (!(command == "pinch" ? Input.Pinch(Number(0)) : Input.Twist(Number(0))))
+                case "pan/2":
+                    var moved = command == "pinch" ? Input.Pinch(Number(0)) : command == "twist" ? Input.Twist(Number(0)) : Input.Pan(Number(0), Number(1));
+                    if (!moved)
                         return "The camera does not move now";
                     Frames.Run();
                     Input.EndGesture();

@@ -24,14 +24,16 @@ namespace Tests
             Do("tap DreamMap", "tap DreamMap");
             Assert.Contains("hint: tap (540, 1460), no hand", Screen());
             Do("tap ReceiptWindow");
-            Assert.Contains("Error: Tutorial Locator with id Nothing not found\n\t Complete step 4:WaitForClick", Log);
+            Assert.Contains("Error: Tutorial Locator with id Nothing not found\n\t Complete step 5:WaitForClick", Log);
             Assert.Contains("hint: tap (840, 960), no hand", Screen());
             Do("tap ExtentionMarker", "tap ExtentionMarker", "drag CUB_WATER 1 1");
             Assert.Contains("hint: tap (440, 860) column 1 1, no hand", Screen());
+            Do("move 2 2");
+            Assert.Contains("hint: tap (540, 960) column 2 2, no hand", Screen());
             Do("tap Marker");
-            Assert.Equal("CUB_WATER", Game.Cells[new DRARITEC.Cubes.Cells.IntVector3(1, 1, 1)].CellObject.Data.PrefabName);
-            Assert.Equal(1, Count("Start step 9:Wait"));
-            Assert.Equal(9, Count("Complete step"));
+            Assert.Equal("CUB_WATER", Game.Cells[new DRARITEC.Cubes.Cells.IntVector3(2, 1, 2)].CellObject.Data.PrefabName);
+            Assert.Equal(1, Count("Start step 10:Wait"));
+            Assert.Equal(10, Count("Complete step"));
         }
 
         [Fact]
@@ -39,10 +41,10 @@ namespace Tests
         {
             Play(Unlock, "{Type:'ShowBuble'}", LongWait);
             Assert.Contains("windows: BubleWindow", Screen());
-            Assert.Contains("Complete step 1:ShowBuble", Log);
+            Assert.Contains("Complete step 2:ShowBuble", Log);
             Do("drag CUB_WATER 1 1", "tap Marker");
             Assert.Contains("Dream fulfilled: CUB_WATER", Log);
-            Assert.Equal(1, Count("Start step 2"));
+            Assert.Equal(1, Count("Start step 3"));
         }
 
         [Fact]
@@ -163,9 +165,9 @@ namespace Tests
         {
             Play(LongWait);
             var before = Screen();
-            Do("stick 0 1", "pinch 1", "twist 1", "tap Joystick");
+            Do("stick 0 1", "pinch 1", "twist 1", "pan 1 0", "tap Joystick");
             Assert.Equal(before, Screen());
-            Assert.Contains("The joystick is blocked\nThe camera does not move now\nThe camera does not move now\n", Log);
+            Assert.Contains("The joystick is blocked\nThe camera does not move now\nThe camera does not move now\nThe camera does not move now\n", Log);
         }
     }
 }

@@ -9,7 +9,7 @@ namespace Tests
 {
     public class DragTests : SceneTest
     {
-        public const string Unlock = "{Type:'UnlockElements',UnlockElements:['CUB_WATER','CUB_ICE','TER001_GRASS','TER002_SAND','OBJ_HOUSE'],UnlockСategories:['Cubes','Terrain','Objects']}";
+        public const string Unlock = "{Type:'UnlockElements',UnlockElements:['CUB_WATER','CUB_ICE','TER001_GRASS','TER002_SAND','OBJ_HOUSE'],UnlockСategories:['Cubes','Terrain','Objects']},{Type:'ScrollToPanel',PanelType:'Cubes'}";
         public const string LongWait = "{Type:'Wait',Time:100}";
 
         protected TutorialWindow Hint => Object.FindObjectOfType<TutorialWindow>();
@@ -36,11 +36,11 @@ namespace Tests
             Assert.True(top.Index.Y > 0 && Game.Cells.IsEmptyAbove(top.Index + IntVector3.Down));
             var elsewhere = x == 1 && z == 1 ? "2 2" : "1 1";
             Do("drag CUB_ICE " + elsewhere, "tap Marker", "drag CUB_WATER " + elsewhere);
-            Assert.DoesNotContain("Complete step 1", Log);
+            Assert.DoesNotContain("Complete step 2", Log);
             Assert.Equal(Game.Camera.WorldToScreenPoint(Game.DragController.InstantiatedMarker.transform.position), Hint.StartPoint);
             Do($"move {x} {z}");
             Assert.Equal("CUB_WATER", top.CellObject?.Data.PrefabName);
-            Assert.Contains("Complete step 1:Pull", Log);
+            Assert.Contains("Complete step 2:Pull", Log);
         }
 
         [Fact]
@@ -51,11 +51,11 @@ namespace Tests
             Do("drag CUB_WATER 1 1", "tap Marker");
             Assert.Equal((1, 1), HintColumn(start: true));
             Assert.Equal((0, 4), HintColumn());
-            Assert.DoesNotContain("Complete step 1", Log);
+            Assert.DoesNotContain("Complete step 2", Log);
             Do("drag CUB_WATER 0 4");
             Assert.Equal("CUB_MUD", At(0, 1, 4));
             Assert.True(Game.PlayerProgress.IsObjectAvailable("CUB_MUD"));
-            Assert.Contains("Complete step 1:Pull", Log);
+            Assert.Contains("Complete step 2:Pull", Log);
         }
 
         [Fact]
@@ -69,10 +69,10 @@ namespace Tests
             Do("tap 1 1 0", "move 2 0", "tap 2 1 0");
             Assert.Equal("TER001_GRASS", At(0, 1, 0) + At(1, 1, 0) == "TER001_GRASSTER001_GRASS" ? At(2, 1, 0) : null);
             Assert.Equal(Game.Camera.WorldToScreenPoint(Game.DragController.InstantiatedMarker.Ufo.position), Hint.StartPoint);
-            Assert.DoesNotContain("Complete step 1", Log);
+            Assert.DoesNotContain("Complete step 2", Log);
             Do("tap Ufo");
             Assert.Null(At(2, 2, 0));
-            Assert.Contains("Complete step 1:SetTerrain", Log);
+            Assert.Contains("Complete step 2:SetTerrain", Log);
         }
 
         [Fact]
@@ -82,7 +82,7 @@ namespace Tests
             Assert.Contains("BubleWindow", Screen());
             Do("drag CUB_WATER 1 1");
             Assert.DoesNotContain("BubleWindow", Screen());
-            Assert.Contains("Complete step 2:WaitForDrag", Log);
+            Assert.Contains("Complete step 3:WaitForDrag", Log);
         }
 
         [Fact]
@@ -91,9 +91,9 @@ namespace Tests
             Play(Unlock, "{Type:'WaitForCellsFilled',FreeCellsOnScene:21}", LongWait);
             Assert.False(Game.Panel.IsLocked);
             Do("drag CUB_WATER 1 1", "tap Marker");
-            Assert.DoesNotContain("Complete step 1", Log);
+            Assert.DoesNotContain("Complete step 2", Log);
             Do("drag CUB_WATER 2 2", "tap Marker");
-            Assert.Contains("Complete step 1:WaitForCellsFilled", Log);
+            Assert.Contains("Complete step 2:WaitForCellsFilled", Log);
             Assert.True(Game.Panel.IsLocked && Game.Panel.IsCategoryPanelLocked);
         }
 
@@ -104,10 +104,10 @@ namespace Tests
             Do("drag CUB_WATER 1 1");
             Game.DragController.InstantiatedMarker.StartTimer();
             Do("wait 0.1");
-            Assert.Contains("Complete step 1:TutorialMarkerControl", Log);
+            Assert.Contains("Complete step 2:TutorialMarkerControl", Log);
             Assert.False(Game.DragController.InstantiatedMarker.IsTimerRunning);
             Do("wait 0.2");
-            Assert.Contains("Complete step 2:TutorialMarkerControl", Log);
+            Assert.Contains("Complete step 3:TutorialMarkerControl", Log);
             Assert.True(Game.DragController.InstantiatedMarker.IsTimerRunning);
             Do("wait 2.8");
             Assert.Null(At(1, 1, 1));
@@ -124,7 +124,7 @@ namespace Tests
             Assert.True(x != 1 && z != 1 && Game.Cells[new IntVector3(x, 0, z)].CellObject is TerrainEntity);
             Do($"move {x} {z}");
             Assert.Equal("CUB_WATER", At(x, 1, z));
-            Assert.Contains("Complete step 2:MarkerSwipe", Log);
+            Assert.Contains("Complete step 3:MarkerSwipe", Log);
         }
 
         [Fact]
@@ -136,7 +136,7 @@ namespace Tests
             Assert.Null(At(1, 1, 1));
             Do("wait 0.5");
             Assert.Equal("CUB_WATER", At(1, 1, 1));
-            Assert.Contains("Complete step 3:DropDragObjectInMarker", Log);
+            Assert.Contains("Complete step 4:DropDragObjectInMarker", Log);
         }
 
         [Fact]
@@ -153,7 +153,7 @@ namespace Tests
             Do("tap RecycleBin");
             Assert.Null(Game.GameController.GetDragObjectById("OBJ_TREE"));
             Assert.Contains("recycle bin: hidden", Screen());
-            Assert.Contains("Complete step 1:DeleteObject", Log);
+            Assert.Contains("Complete step 2:DeleteObject", Log);
         }
 
         [Fact]
@@ -173,8 +173,8 @@ namespace Tests
         [Fact]
         public void EachPlacementSendsItsEvent()
         {
-            Play(Unlock, LongWait);
-            Do("drag TER002_SAND 1 1", "tap Marker", "drag CUB_WATER 2 2", "tap Marker", "drag OBJ_HOUSE 3 0", "tap Marker");
+            Play(Unlock, "{Type:'BlockPanel'}", LongWait);
+            Do("tab Terrain", "drag TER002_SAND 1 1", "tap Marker", "tab Cubes", "drag CUB_WATER 2 2", "tap Marker", "tab Objects", "drag OBJ_HOUSE 3 0", "tap Marker");
             Assert.Contains("[AppMetrica] Tile {\"used_sand\":\"1\"}", Log);
             Assert.Contains("[AppMetrica] Object {\"Placed\":\"cubes\"}", Log);
             Assert.Contains("[AppMetrica] Object {\"Placed\":\"2\"}", Log);
@@ -189,9 +189,10 @@ namespace Tests
             Assert.Equal(before, Screen());
             Game.Panel.LockPanel(false);
             before = Screen();
-            Do("drag CUB_MUD 1 1");
+            Do("drag CUB_MUD 1 1", "drag TER002_SAND 1 1", "hold 4 1 4");
             Assert.Equal(before, Screen());
-            Assert.Equal(2, Log.Split("The drag is refused").Length - 1);
+            Assert.Equal(3, Log.Split("The drag is refused").Length - 1);
+            Assert.Contains("No icon TER002_SAND in the category shown", Log);
             Do("drag CUB_WATER 4 4", "tap Marker");
             Assert.Equal("OBJ_TREE", At(4, 2, 4));
             Assert.Contains("marker: CUB_WATER at (4, 2, 4)", Screen());

@@ -18,7 +18,8 @@ namespace Statistics
         All,
         Placed,
         Done,
-        Buy
+        Buy,
+        Show
     }
 
     public enum StatisticsEventData

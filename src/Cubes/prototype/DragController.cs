@@ -69,12 +69,12 @@ namespace Cubes.prototype
         }
 
         /// <summary>
-        /// Lifts a placed object off its cell.
+        /// Lifts a placed object off its cell; refused while something stands above it.
         /// </summary>
         public bool StartDrag(BaseDragObject dragObject)
         {
             var column = dragObject.Cells[0].Index;
-            if (!CanDrag(column))
+            if (!CanDrag(column) || !CellsContainer.IsEmptyAbove(column))
                 return false;
             _homeCell = CellsContainer[column];
             GameController.RemoveDragObject(dragObject);

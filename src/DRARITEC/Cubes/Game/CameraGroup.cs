@@ -4,8 +4,8 @@ using UnityEngine;
 namespace DRARITEC.Cubes.Game
 {
     /// <summary>
-    /// Holds the camera: its height and turn change by gestures only while enabled, and it flies
-    /// to a point over frames.
+    /// Holds the camera: its height, turn and place over the island change by gestures only while
+    /// enabled, and it flies to a point over frames.
     /// </summary>
     public class CameraGroup : MonoBehaviour
     {
@@ -54,6 +54,17 @@ namespace DRARITEC.Cubes.Game
             if (!IsRotatingEnabled)
                 return false;
             CameraRotationY += degrees;
+            return true;
+        }
+
+        /// <summary>
+        /// Shifts the camera over the island; false when moving is off.
+        /// </summary>
+        public bool Move(float dx, float dz)
+        {
+            if (!IsMovingEnabled)
+                return false;
+            Camera.transform.position += new Vector3(dx, 0, dz);
             return true;
         }
 

@@ -75,6 +75,14 @@ namespace DRARITEC.Cubes.InputControl
             return State != InputStates.Blocked && (_gesture = CameraGroup.Rotate(degrees));
         }
 
+        /// <summary>
+        /// A one-finger swipe moves the camera over the island.
+        /// </summary>
+        public bool Pan(float dx, float dz)
+        {
+            return State != InputStates.Blocked && (_gesture = CameraGroup.Move(dx, dz));
+        }
+
         public void EndGesture()
         {
             _gesture = false;

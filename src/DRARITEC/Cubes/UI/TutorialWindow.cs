@@ -4,14 +4,19 @@ namespace DRARITEC.Cubes.UI
 {
     /// <summary>
     /// The tutorial's hint: a hand that clicks at a point or swipes between two, in screen points.
-    /// A RectTransform is on screen already; a world point goes through the camera.
+    /// A RectTransform is on screen already; a world point goes through the camera. A hint on a
+    /// Transform points at where that Transform is now.
     /// </summary>
     public class TutorialWindow : Window
     {
+        private Transform _target;
+        private Vector3 _startPoint;
+        private Vector3 _endPoint;
+
         public bool HasTarget { get; private set; }
         public bool IsSwipe { get; private set; }
-        public Vector3 StartPoint { get; private set; }
-        public Vector3 EndPoint { get; private set; }
+        public Vector3 StartPoint => _target ? ToScreen(_target) : _startPoint;
+        public Vector3 EndPoint => _target && !IsSwipe ? StartPoint : _endPoint;
         public bool ShowHand { get; private set; }
         public bool IsReverted { get; private set; }
 
@@ -23,6 +28,7 @@ namespace DRARITEC.Cubes.UI
         public void SetAnimationTargetClick(Transform target, bool showHand)
         {
             SetAnimationTargetClick(ToScreen(target), showHand);
+            _target = target;
         }
 
         public void SetAnimationTargetClickAtTransform(Transform target, bool showHand)
@@ -43,6 +49,7 @@ namespace DRARITEC.Cubes.UI
         public void SetAnimationTransformTargetSwipe(Transform from, Vector3 worldTo)
         {
             SetAnimationTargetSwipe(ToScreen(from), Camera.main.WorldToScreenPoint(worldTo));
+            _target = from;
         }
 
         public void SetAnimationTargetSwipeWorldToScreen(Vector3 worldFrom, Vector3 worldTo)
@@ -69,8 +76,9 @@ namespace DRARITEC.Cubes.UI
         {
             HasTarget = true;
             IsSwipe = swipe;
-            StartPoint = from;
-            EndPoint = to;
+            _target = null;
+            _startPoint = from;
+            _endPoint = to;
             ShowHand = showHand;
         }
     }
