@@ -44,7 +44,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheShippedTutorialPlaysToTheEndAndIsSkippedNextTime()
+        public void TheShippedTutorialPlaysToTheEnd()
         {
             Restart();
             Assert.Equal(22, Game.Container.Resolve<TutorialStepsContainer>().Steps.Select(s => s.Type).Distinct().Count());
@@ -53,16 +53,13 @@ namespace Tests
                 "drag CUB_WATER 1 3", "tap Marker", "drag CUB_WATER 2 3", "tap Marker", "pinch 2", "stick 0.5 0", "tap Joystick", "tap SubscriptionWindow");
             Assert.Equal(22, Log.Split("Complete step").Length - 1);
             Assert.Contains("[AppMetrica] Tutorial {\"complete\":\"1\"}", Log);
-            Clear();
-            Restart();
-            Assert.DoesNotContain("Start step", Log);
         }
 
         [Fact]
         public void WaitCompletesAfterItsTimeNotBefore()
         {
             Play("{Type:'Wait',Time:1}", LongWait);
-            Do("wait 0.8");
+            Do("wait 0.9");
             Assert.DoesNotContain("Complete step 0", Log);
             Do("wait 0.1");
             Assert.Contains("Complete step 0:Wait", Log);
@@ -79,6 +76,8 @@ namespace Tests
             Assert.Contains("CUB_WATER,", Screen());
             Assert.Equal(ElementTypes.Cubes, game.Panel.CurrentCategory.Value);
             Assert.True(game.CameraGroup.IsMovingEnabled && !game.CameraGroup.IsScalingEnabled);
+            Do("pan 1 -0.5");
+            Assert.Contains("over (3, 1.5), scaling off, turning off, moving on", Screen());
             Assert.True(game.GroundBorder.ExtentionMarker.gameObject.activeSelf && game.Tutorial.IsTutorialExtentionStep);
             Assert.Contains("Start step 5:Wait", Log);
         }

@@ -47,11 +47,6 @@ namespace UniRx
         private readonly Subject<T> _changes = new Subject<T>();
         private T _value;
 
-        public ReactiveProperty(T value = default)
-        {
-            _value = value;
-        }
-
         public T Value
         {
             get => _value;
@@ -78,7 +73,7 @@ namespace UniRx
         public static IObservable<long> TimerFrame(int dueFrames) => new FrameTimer(() => 1, dueFrames);
 
         /// <summary>
-        /// Counts on each frame and emits once, then completes.
+        /// Counts on each frame after the one in which it is subscribed and emits once, then completes.
         /// </summary>
         private class FrameTimer : IObservable<long>
         {
@@ -94,9 +89,12 @@ namespace UniRx
             public IDisposable Subscribe(IObserver<long> observer)
             {
                 double elapsed = 0;
+                var frame = Time.frameCount;
                 Action tick = null;
                 tick = () =>
                 {
+                    if (Time.frameCount == frame)
+                        return;
                     elapsed += _step();
                     if (elapsed + 1e-4 < _due)
                         return;

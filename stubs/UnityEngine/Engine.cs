@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's Debug (to standard output), PlayerPrefs (a JSON file), Resources
-// (JSON assets beside the program) and the serialization attributes.
+// (JSON assets beside the program) and the serialization attributes, for UnityEngine.Events'
+// UnityEvent and UnityAction, and for UnityEngine.UI's Button.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,9 +27,9 @@ namespace UnityEngine
 
         private static string FilePath => Environment.GetEnvironmentVariable("PLAYERPREFS_PATH") ?? "PlayerPrefs.json";
 
-        private static Dictionary<string, object> Values => _values ?? (_values = File.Exists(FilePath)
-            ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(FilePath))
-            : new Dictionary<string, object>());
+        private static Dictionary<string, object> Values => _values ?? (_values = (File.Exists(FilePath)
+            ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(FilePath)) : null)
+            ?? new Dictionary<string, object>());
 
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var value) ? Convert.ToInt32(value) : defaultValue;
         public static void SetInt(string key, int value) => Values[key] = value;

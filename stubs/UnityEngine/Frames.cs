@@ -1,5 +1,5 @@
-// Stand-in for the engine's player loop: Awake, Start, Update, OnDisable and OnDestroy found by
-// name, and frames that the player and the tests run.
+// Stand-in for the engine's player loop (Awake, Start, Update, OnDisable and OnDestroy found by
+// name, and frames that the player and the tests run) and for UnityEngine's Time.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,7 +17,8 @@ namespace UnityEngine
         private static bool _started;
 
         /// <summary>
-        /// Raised after the updates of each frame; UniRx counts its timers here.
+        /// Raised after the updates of each frame; UniRx counts its timers here. A handler's exception
+        /// is logged and the frame goes on.
         /// </summary>
         public static event Action Updated;
 
@@ -38,6 +39,7 @@ namespace UnityEngine
         public static void Run(float deltaTime = 0.1f)
         {
             Time.deltaTime = deltaTime;
+            Time.frameCount++;
             if (!_started)
             {
                 _started = true;
@@ -52,7 +54,17 @@ namespace UnityEngine
             foreach (var behaviour in Live.OfType<MonoBehaviour>().ToArray())
                 if (behaviour && behaviour.gameObject.activeInHierarchy && !_toStart.Contains(behaviour))
                     Send(behaviour, "Update");
-            Updated?.Invoke();
+            foreach (var updated in Updated?.GetInvocationList() ?? Array.Empty<Delegate>())
+            {
+                try
+                {
+                    ((Action)updated)();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
         }
 
         internal static void Add(Component component, bool awake)
@@ -108,5 +120,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
+
+        public static int frameCount { get; internal set; }
     }
 }

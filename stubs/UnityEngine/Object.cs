@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Object, GameObject and Component: a scene of live objects, found,
-// cloned and destroyed as the engine does it.
+// Stand-in for UnityEngine.Object, GameObject, Component, Behaviour, MonoBehaviour and
+// ScriptableObject: a scene of live objects, found, cloned and destroyed as the engine does it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
