@@ -79,7 +79,7 @@ namespace Tests
         public void RotateCameraCompletesWhenTheGestureEndsTheConfiguredWay()
         {
             var game = Play("{Type:'RotateCamera',CameraScaleWithTouches:true,CameraPositiveMove:true}", "{Type:'RotateCamera'}", LongWait);
-            Assert.Contains("hint: swipe (270, 1440) -> (270, 270), mirrored | hint: swipe (810, 270) -> (810, 1440)", Screen());
+            Assert.Contains("hint: swipe (270, 1440) -> (270, 480), mirrored | hint: swipe (810, 480) -> (810, 1440)", Screen());
             Do("twist 10");
             Assert.DoesNotContain("Complete step 0", Log);
             Do("twist -20");

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using DRARITEC.Cubes.Cells;
 using DRARITEC.Cubes.UI;
 using DRARITEC.MoveObject;
@@ -25,6 +26,12 @@ namespace Tests
 
         protected string At(int x, int y, int z) => Game.Cells[new IntVector3(x, y, z)].CellObject?.Data.PrefabName;
 
+        /// <summary>
+        /// The types whose handlers BaseDragObject's static events still call.
+        /// </summary>
+        private static string[] Listeners() => typeof(BaseDragObject).GetFields(BindingFlags.Static | BindingFlags.NonPublic)
+            .Select(f => f.GetValue(null) as System.Delegate).Where(d => d != null).SelectMany(d => d.GetInvocationList()).Select(d => d.Target.GetType().Name).ToArray();
+
         [Fact]
         public void PullDropsTheElementOnAFreeTerrainTop()
         {
@@ -41,6 +48,10 @@ namespace Tests
             Do($"move {x} {z}");
             Assert.Equal("CUB_WATER", top.CellObject?.Data.PrefabName);
             Assert.Contains("Complete step 2:Pull", Log);
+            Assert.DoesNotContain(nameof(PullStep), Listeners());
+            Play(Unlock, "{Type:'Pull',PullObjectID:'CUB_WATER'}", LongWait);
+            Game.Tutorial.CompleteTutorial();
+            Assert.DoesNotContain(nameof(PullStep), Listeners());
         }
 
         [Fact]
@@ -73,6 +84,10 @@ namespace Tests
             Do("tap Ufo");
             Assert.Null(At(2, 2, 0));
             Assert.Contains("Complete step 2:SetTerrain", Log);
+            Play(Unlock, "{Type:'SetTerrain'}", LongWait);
+            Game.Tutorial.CompleteTutorial();
+            Do("drag TER001_GRASS 3 0", "move 0 0", "tap 0 1 0");
+            Assert.Null(At(0, 1, 0));
         }
 
         [Fact]

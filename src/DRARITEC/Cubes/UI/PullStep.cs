@@ -36,6 +36,7 @@ namespace DRARITEC.Cubes.UI
 	{
 		this.TutorialController.TutorialMarkerTimerControl = false;
 		this.TutorialController.TutorialMarkerDeleteControl = false;
+		BaseDragObject.OnStartDrag -= OnStartDrag;
 
         _tutorialWindow.CompleteTarget();
         _tutorialWindow.Close();
@@ -49,6 +50,7 @@ namespace DRARITEC.Cubes.UI
 		BaseDragObject.OnCraftDragObject -= CompleteStepCraftObject;
 		BaseDragObject.OnDropDragObject -= CompleteStepSetSwipeToFreeCell;
 		BaseDragObject.OnDropDragObject -= OnDropInsteadCraft;
+		BaseDragObject.OnStartDrag -= OnStartDrag;
 
         if (_tutorialWindow == null)
             return;
@@ -84,7 +86,7 @@ namespace DRARITEC.Cubes.UI
         else
         {
 			target = GameController.GetDragObjectById(_dropObject);
-            _endPoint = target.transform;
+            _endPoint = target?.transform;
             BaseDragObject.OnCraftDragObject += CompleteStepCraftObject;
             BaseDragObject.OnDropDragObject += OnDropInsteadCraft;
         }

@@ -47,9 +47,11 @@ namespace DRARITEC.Cubes.UI
 
     public override void Dispose()
     {
-		// Unsubscribes both click handlers whether or not the window was opened.
+		// Unsubscribes every handler whether or not the window was opened.
 		InputController.OnClickDragObject -= OnClickBDO;
 		InputController.OnTerrainDragClick -= OnTerrainDragClick;
+		BaseDragObject.OnStartDrag -= BaseDragObjectOnStartDrag;
+		DragController.OnMarkerDestroyed -= OnMarkerDestroyed;
 
         if (_tutorialWindow == null)
             return;

@@ -48,9 +48,8 @@ namespace DRARITEC.Cubes.UI
         {
             var startX = Screen.width / 4;
             var endX = Screen.width * 3 / 4;
-            // The lower Y is taken from width, not height. Example: 1080 by 1920 gives a lower Y
-            // of 270 and an upper Y of 1440.
-            var sy = Screen.width / 4;
+            // Example: 1080 by 1920 gives a lower Y of 480 and an upper Y of 1440.
+            var sy = Screen.height / 4;
             var ey = Screen.height * 3 / 4;
             var window1 = GetTutorialWindow();
             // Mirrors the first pointer so the two hands face each other.

@@ -32,5 +32,12 @@ namespace DRARITEC.Cubes.UI
         _tutorialWindow.Close();
         Complete();
     }
+
+	public override void Dispose()
+	{
+		if (_joystick != null)
+			_joystick.OnClick -= OnClickJoystick;
+		UIController.CloseWindow(_tutorialWindow);
+	}
   }
 }

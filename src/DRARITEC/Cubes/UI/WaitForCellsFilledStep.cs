@@ -42,6 +42,11 @@ namespace DRARITEC.Cubes.UI
             DragController.OnDragObjectDropped -= OnDrop;
         }
 
+        public override void Dispose()
+        {
+            DragController.OnDragObjectDropped -= OnDrop;
+        }
+
         private void OnDrop(BaseDragObject dragObject)
         {
             int count = 0;

@@ -57,5 +57,12 @@ namespace DRARITEC.Cubes.UI
             _window.Close();
             Complete();
         }
+
+        public override void Dispose()
+        {
+            if (_locator != null)
+                _locator.OnClickAction -= OnClick;
+            UIController.CloseWindow(_window);
+        }
     }
 }
