@@ -89,6 +89,15 @@ namespace Statistics
             PlayerProgress.OnInit += CheckPacksComplete;
         }
 
+        /// <summary>
+        /// Subscribes again when enabled after a disable; the first subscription waits for Start.
+        /// </summary>
+        private void OnEnable()
+        {
+            if (checkAllTriggers != null)
+                PlayerProgress.OnInit += CheckPacksComplete;
+        }
+
         private void OnDisable()
         {
             PlayerProgress.OnInit -= CheckPacksComplete;

@@ -38,8 +38,7 @@ namespace Statistics
 
         /// <summary>
         /// Builds nesting from the end. For key "Offer", values ["Buy","shop","x"]: "x" becomes
-        /// {"shop":"x"}, then {"Buy": that dictionary's ToString()}, then {"Offer": that}. Inner
-        /// levels are turned into strings with ToString.
+        /// {"shop":"x"}, then {"Buy": that dictionary}, then {"Offer": that}.
         /// </summary>
         private static Dictionary<string, object> GetDictionary(string key, string[] values)
         {
@@ -47,7 +46,7 @@ namespace Statistics
 
             for (int i = values.Length - 2; i >= 0; i--)
             {
-                lastDictionary = new Dictionary<string, string>() { { values[i], lastDictionary.ToString() } };
+                lastDictionary = new Dictionary<string, object>() { { values[i], lastDictionary } };
             }
 
             Debug.LogFormat("Отправка статистики - stat value {0}, stat obj {1}", key, lastDictionary.ToString());

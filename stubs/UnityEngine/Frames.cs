@@ -1,5 +1,5 @@
-// Stand-in for the engine's player loop (Awake, Start, Update, OnDisable and OnDestroy found by
-// name, and frames that the player and the tests run) and for UnityEngine's Time.
+// Stand-in for the engine's player loop (Awake, OnEnable, Start, Update, OnDisable and OnDestroy
+// found by name, and frames that the player and the tests run) and for UnityEngine's Time.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -83,14 +83,16 @@ namespace UnityEngine
             }
             _toStart.Add(behaviour);
             Send(behaviour, "Awake");
+            if (behaviour.gameObject.activeInHierarchy)
+                Send(behaviour, "OnEnable");
         }
 
-        internal static void Disable(GameObject gameObject)
+        internal static void Toggle(GameObject gameObject, bool active)
         {
             foreach (var behaviour in gameObject.components.OfType<MonoBehaviour>())
-                Send(behaviour, "OnDisable");
+                Send(behaviour, active ? "OnEnable" : "OnDisable");
             foreach (var child in gameObject.transform.children.Where(c => c.gameObject.activeSelf))
-                Disable(child.gameObject);
+                Toggle(child.gameObject, active);
         }
 
         /// <summary>

@@ -177,8 +177,7 @@ namespace UnityEngine
             if (_active == value)
                 return;
             _active = value;
-            if (!value)
-                Frames.Disable(this);
+            Frames.Toggle(this, value);
         }
 
         internal override void DestroyNow()
