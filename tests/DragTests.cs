@@ -30,7 +30,7 @@ namespace Tests
         /// The types whose handlers BaseDragObject's static events still call.
         /// </summary>
         private static string[] Listeners() => typeof(BaseDragObject).GetFields(BindingFlags.Static | BindingFlags.NonPublic)
-            .Select(f => f.GetValue(null) as System.Delegate).Where(d => d != null).SelectMany(d => d.GetInvocationList()).Select(d => d.Target.GetType().Name).ToArray();
+            .Select(f => f.GetValue(null) as System.Delegate).Where(d => d != null).SelectMany(d => d.GetInvocationList()).Select(d => d.Method.DeclaringType.Name).ToArray();
 
         [Fact]
         public void PullDropsTheElementOnAFreeTerrainTop()

@@ -41,7 +41,7 @@ namespace Tests
         /// </summary>
         protected Game Play(params string[] steps)
         {
-            _steps = Path.GetTempFileName();
+            _steps ??= Path.GetTempFileName();
             File.WriteAllText(_steps, "{Steps:[" + string.Join(",", steps) + "]}");
             return Restart();
         }
