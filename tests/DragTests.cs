@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using DRARITEC.Cubes.Cells;
 using DRARITEC.Cubes.UI;
 using DRARITEC.MoveObject;
@@ -25,12 +24,6 @@ namespace Tests
         }
 
         protected string At(int x, int y, int z) => Game.Cells[new IntVector3(x, y, z)].CellObject?.Data.PrefabName;
-
-        /// <summary>
-        /// The types whose handlers BaseDragObject's static events still call.
-        /// </summary>
-        private static string[] Listeners() => typeof(BaseDragObject).GetFields(BindingFlags.Static | BindingFlags.NonPublic)
-            .Select(f => f.GetValue(null) as System.Delegate).Where(d => d != null).SelectMany(d => d.GetInvocationList()).Select(d => d.Method.DeclaringType.Name).ToArray();
 
         [Fact]
         public void PullDropsTheElementOnAFreeTerrainTop()

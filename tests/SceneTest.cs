@@ -32,9 +32,18 @@ namespace Tests
             Console.SetOut(_output);
             PlayerPrefs.DeleteAll();
             Store.Clear();
-            foreach (var field in typeof(BaseDragObject).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+            foreach (var field in DragEvents)
                 field.SetValue(null, null);
         }
+
+        private static FieldInfo[] DragEvents => typeof(BaseDragObject).GetFields(BindingFlags.Static | BindingFlags.NonPublic)
+            .Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)).ToArray();
+
+        /// <summary>
+        /// The types whose handlers BaseDragObject's static events still call.
+        /// </summary>
+        protected static string[] Listeners() => DragEvents.Select(f => (Delegate)f.GetValue(null)).Where(d => d != null)
+            .SelectMany(d => d.GetInvocationList()).Select(d => d.Method.DeclaringType.Name).ToArray();
 
         /// <summary>
         /// Starts the scene on these steps, each a JSON object.
