@@ -1,65 +1,45 @@
-using DRARITEC.Cubes.Marker;
-using DRARITEC.Cubes.UI.Dreams;
+using System;
+using UnityDI;
+using UnityDI.SceneObjectBinding;
+using UniRx;
 using UnityEngine;
-using UnityEngine.Events;
+using UnityEngine.UI;
 
 namespace DRARITEC.Cubes.UI
 {
+    using Random = System.Random;
+
     /// <summary>
-    /// Reports a click on the dream map only once; the handler unsubscribes itself.
+    /// Базовый объект для указания стрелкой туториала
     /// </summary>
-    public class LocatorDream : TutorialLocatorBase 
+    public class TutorialLocatorBase : SceneObject
     {
-        [SerializeField] 
-        private Transform _locator;
+        /// <summary>
+        /// Must match the ProxyObjectId of a WaitForClickStep for this locator to be found.
+        /// </summary>
+        public string LocatorId;
+        /// <summary>
+        /// Starts as an empty delegate, so invoking it with no handler set does nothing.
+        /// </summary>
+        private Action _onClick = () => {};
 
-        private DreamMap _dreamMapController;
-
-        private void Awake()
-        {
-            _dreamMapController = GetComponent<DreamMap>();
-            _dreamMapController.OnClick += DreamMapControllerOnClick;
-        }
-
-        private void DreamMapControllerOnClick()
-        {
-            _dreamMapController.OnClick -= DreamMapControllerOnClick;
-
-            OnClickAction?.Invoke();
-        }
-
-        public override Transform LocationTransform
+        public virtual Action OnClickAction
         {
             get
             {
-                return _locator.transform;
+                return _onClick;
+            }
+            set
+            {
+                _onClick = value;
             }
         }
-    }
-
-    /// <summary>
-    /// Treats the window closing as the tutorial click.
-    /// </summary>
-    public class LocatorUiWindow : TutorialLocatorBase
-    {
-        [SerializeField]
-        private Transform _unknowObjectIcon;
-
-        private void Awake()
-        {
-            GetComponent<Window>().Closing += WindowClosing;
-        }
-
-        private void WindowClosing()
-        {
-            OnClickAction?.Invoke();
-        }
-
-        public override Transform LocationTransform
+        
+        public virtual Transform LocationTransform
         {
             get
             {
-                return _unknowObjectIcon;
+                return transform;
             }
         }
     }
