@@ -300,7 +300,7 @@ namespace Statistics
             {
                 if (PacksComplete(pack))
                 {
-                    PlayerPrefs.SetInt(triggerName, (int)1);
+                    PlayerPrefs.SetInt(triggerName, 1);
                     PlayerPrefs.Save();
                     StatisticsSender.SendEvent(EventType.ToString(), key.ToString(), statData.ToString());
                 }
@@ -324,7 +324,7 @@ namespace Statistics
                     }
                 }
                 
-                PlayerPrefs.SetInt(allCompleteName, (int)1);
+                PlayerPrefs.SetInt(allCompleteName, 1);
                 PlayerPrefs.Save();
                 StatisticsSender.SendEvent(StatisticsEventType.Combination.ToString(), StatisticsEventkey.All.ToString(), StatisticsEventData.cubesComplete.ToString());
                 Debug.Log("все сеты собраны");

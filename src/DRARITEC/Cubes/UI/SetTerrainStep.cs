@@ -172,9 +172,7 @@ namespace DRARITEC.Cubes.UI
 			if (emptyCell == null || !emptyCell.IsFree)
 				return false;
 			var low = CellsContainer[n + IntVector3.Down];
-			// Assumes any occupied cell below holds a BaseDragObject; another occupant type gives
-			// a null cast here.
-			return low != null && !low.IsFree && (low.CellObject as BaseDragObject).ElementType == ElementTypes.Terrain;
+			return low != null && !low.IsFree && low.CellObject.ElementType == ElementTypes.Terrain;
 		}).ToArray();
         // When no neighbour qualifies, it falls back to the global lowest terrain top.
         return around.Any() ? around.First() : GetLowUpperIndex();

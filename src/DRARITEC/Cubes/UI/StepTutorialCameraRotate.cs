@@ -54,7 +54,7 @@ namespace DRARITEC.Cubes.UI
             var window1 = GetTutorialWindow();
             // Mirrors the first pointer so the two hands face each other.
             window1.RevertX();
-            var window2 = GetTutorialWindow() as TutorialWindow;
+            var window2 = GetTutorialWindow();
 
             Vector2 swipeLeftTop = new Vector2(startX, ey);
             Vector2 swipeLeftDown = new Vector2(startX, sy);
