@@ -49,17 +49,17 @@ namespace DRARITEC.Cubes.UI
             var startX = Screen.width / 4;
             var endX = Screen.width * 3 / 4;
             // Example: 1080 by 1920 gives a lower Y of 480 and an upper Y of 1440.
-            var sy = Screen.height / 4;
-            var ey = Screen.height * 3 / 4;
+            var lowerY = Screen.height / 4;
+            var upperY = Screen.height * 3 / 4;
             var window1 = GetTutorialWindow();
             // Mirrors the first pointer so the two hands face each other.
             window1.RevertX();
             var window2 = GetTutorialWindow();
 
-            Vector2 swipeLeftTop = new Vector2(startX, ey);
-            Vector2 swipeLeftDown = new Vector2(startX, sy);
-            Vector2 swipeRightTop = new Vector2(endX, ey);
-            Vector2 swipeRightDown = new Vector2(endX, sy);
+            Vector2 swipeLeftTop = new Vector2(startX, upperY);
+            Vector2 swipeLeftDown = new Vector2(startX, lowerY);
+            Vector2 swipeRightTop = new Vector2(endX, upperY);
+            Vector2 swipeRightDown = new Vector2(endX, lowerY);
             if (_rotateClockWise)
             {
                 window1.SetAnimationTargetSwipe(swipeLeftTop, swipeLeftDown);
@@ -77,15 +77,15 @@ namespace DRARITEC.Cubes.UI
         {
             Joystick.IsBlocked = false;
             var window = GetTutorialWindow();
-            var canvassizeDelta = Joystick.GetComponent<RectTransform>();
+            var joystickRect = Joystick.GetComponent<RectTransform>();
             var corners = new Vector3[4];
-            canvassizeDelta.GetWorldCorners(corners);
+            joystickRect.GetWorldCorners(corners);
             // World corners run bottom-left, top-left, top-right, bottom-right, so these are the
-            // left and top edge midpoints and the centre.
-            var top = (corners[0] + corners[1]) / 2;
+            // left and right edge midpoints and the centre.
+            var left = (corners[0] + corners[1]) / 2;
             var right = (corners[2] + corners[3]) / 2;
-            var anim = (corners[0] + corners[2]) / 2;
-            window.SetAnimationTargetSwipe(anim, _rotateClockWise ? top : right);
+            var center = (corners[0] + corners[2]) / 2;
+            window.SetAnimationTargetSwipe(center, _rotateClockWise ? left : right);
             _pointers = new TutorialWindow[] { window };
         }
 

@@ -72,15 +72,15 @@ namespace DRARITEC.Cubes.UI
         {
             Joystick.IsBlocked = false;
             var window = GetTutorialWindow();
-            var canvassizeDelta = Joystick.GetComponent<RectTransform>();
+            var joystickRect = Joystick.GetComponent<RectTransform>();
             var corners = new Vector3[4];
-            canvassizeDelta.GetWorldCorners(corners);
+            joystickRect.GetWorldCorners(corners);
             // Corners 1 and 2 give the top edge midpoint and corners 0 and 3 the bottom edge
             // midpoint, swiped from the centre.
-            var left = (corners[2] + corners[1]) / 2;
+            var top = (corners[2] + corners[1]) / 2;
             var bottom = (corners[0] + corners[3]) / 2;
-            var anim = (corners[0] + corners[2]) / 2;
-            window.SetAnimationTargetSwipe(anim, _scaleDown ? bottom : left);
+            var center = (corners[0] + corners[2]) / 2;
+            window.SetAnimationTargetSwipe(center, _scaleDown ? bottom : top);
             _pointers = new TutorialWindow[] { window };
         }
 
