@@ -22,7 +22,7 @@ namespace DRARITEC.Cubes.UI
     [Dependency]
     public InputController InputController { get; private set; }
     TutorialWindow _tutorialWindow;
-    string _pullObjectId, _dropObject;
+    string _pullObjectId, _dropObjectId;
     Transform _endPoint;
     IconController _icon;
     IntVector3 _targetIndex;
@@ -63,7 +63,7 @@ namespace DRARITEC.Cubes.UI
 		base.Setup(stepId, data);
 
         _pullObjectId = data.PullObjectID;
-        _dropObject = data.DropObjectID;
+        _dropObjectId = data.DropObjectID;
 	}
 
 	public override void Start()
@@ -74,7 +74,7 @@ namespace DRARITEC.Cubes.UI
 		// With no drop object id the target is a random terrain cube with nothing above it;
 		// otherwise it is the named object and the step waits for a craft.
 		BaseDragObject target;
-		if (string.IsNullOrEmpty(_dropObject))
+		if (string.IsNullOrEmpty(_dropObjectId))
         {
 			// Only the first cell of each object is checked, so multi-cell terrain counts as free
 			// when its first cell has nothing above.
@@ -85,7 +85,7 @@ namespace DRARITEC.Cubes.UI
         }
         else
         {
-			target = GameController.GetDragObjectById(_dropObject);
+			target = GameController.GetDragObjectById(_dropObjectId);
             _endPoint = target?.transform;
             BaseDragObject.OnCraftDragObject += CompleteStepCraftObject;
             BaseDragObject.OnDropDragObject += OnDropInsteadCraft;
@@ -96,7 +96,7 @@ namespace DRARITEC.Cubes.UI
 		// opening a window, so it never completes by itself.
 		if (_endPoint == null)
 		{
-			Debug.LogErrorFormat("PullStep object not found {0}", _dropObject);
+			Debug.LogErrorFormat("PullStep object not found {0}", _dropObjectId);
 			return;
 		}
 		BaseDragObject.OnStartDrag += OnStartDrag;

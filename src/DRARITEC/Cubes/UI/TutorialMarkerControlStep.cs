@@ -14,20 +14,20 @@ namespace DRARITEC.Cubes.UI
     /// </summary>
     public class TutorialMarkerControlStep : TutorialStepBase
     {
-        private bool _enableTimer;
+        private bool _blockTimer;
         private bool _enableDelete;
 
         private MarkerController _marker;
 
         public override void Start()
         {
-            TutorialController.TutorialMarkerTimerControl = _enableTimer;
+            TutorialController.TutorialMarkerTimerControl = _blockTimer;
             TutorialController.TutorialMarkerDeleteControl = _enableDelete;
         }
 
         public override void Complete()
         {
-            if (_enableTimer)
+            if (_blockTimer)
             {
                 _marker.ResetTimer();
             }
@@ -65,7 +65,7 @@ namespace DRARITEC.Cubes.UI
         public override void Setup(string stepId, TutorialStepTemplate data)
         {
             base.Setup(stepId, data);
-            _enableTimer = data.MarkerControlBlock;
+            _blockTimer = data.MarkerControlBlock;
             _enableDelete = data.MarkerEnableDelete;
         }
     }
