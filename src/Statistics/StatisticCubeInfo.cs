@@ -173,8 +173,7 @@ namespace Statistics
         /// </summary>
         void GetPremiumPacks()
         {
-            var packs = ConfigProducts.Products.OfType<ConfigProductObjectsPack>();
-            var packsList = packs.ToList();
+            var packsList = ConfigProducts.Products.OfType<ConfigProductObjectsPack>().ToList();
           
             foreach (var item in packsList[0].ObjectIds)
             {

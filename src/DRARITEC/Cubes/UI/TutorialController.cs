@@ -140,8 +140,7 @@ namespace DRARITEC.Cubes.UI
         {
             LockPanelOfCategory(false);
             //разблочить всё и всех
-            PanelsController panel = FindObjectOfType<PanelsController>();
-            panel.LockPanel(false);
+            FindObjectOfType<PanelsController>().LockPanel(false);
             DreamsController.SetEnable(true);
             TutorialMarkerDeleteControl = false;
             TutorialMarkerTimerControl = false;
